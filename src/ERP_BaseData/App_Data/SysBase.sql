@@ -1,0 +1,2 @@
+create table bscDataThisCompanyInfo (sLogo nvarchar(200));
+insert into bscDataThisCompanyInfo (sLogo) values ('');
