@@ -26,8 +26,11 @@ def run(sql):
     for row in rows:
         out += b'\xd1'
         for value in row:
-            data = None if value is None else str(value).encode('utf-16le')
-            out += b'\xff\xff' if data is None else struct.pack('<H', len(data)) + data
+            if value is None:
+                out += b'\xff\xff'
+            else:
+                data = str(value).encode('utf-16le')
+                out += struct.pack('<H', len(data)) + data
     return out + done(len(rows))
 
 def answer(kind, body):
