@@ -51,7 +51,7 @@ public class BRADELOR_BaseData_ThisCompanyLogo : System.Web.UI.Page, System.Web.
         ImageControlName = "Image1";
         FieldName = "sLogo";
 
-        object ccb = (object)this.Page.FindControl(FileControlName);
+        object ccb = this.Page.FindControl(FileControlName);
         if (ccb != null)
         {
             FileUpload cb = ccb as FileUpload;
@@ -70,7 +70,7 @@ public class BRADELOR_BaseData_ThisCompanyLogo : System.Web.UI.Page, System.Web.
                     {
                         cb.SaveAs(path + "//" + sFileName);
 
-                        object ccImage = (object)this.Page.FindControl(ImageControlName);
+                        object ccImage = this.Page.FindControl(ImageControlName);
                         if (ccImage != null)
                         {
                             System.Web.UI.WebControls.Image cccImage = ccImage as System.Web.UI.WebControls.Image;
@@ -143,7 +143,7 @@ public class BRADELOR_BaseData_ThisCompanyLogo : System.Web.UI.Page, System.Web.
                 sqlText = "update bscDataThisCompanyInfo set " + FieldName + "=''";
                 sqlHelperSysBase.commExec(sqlText);
 
-                object ccImage = (object)this.Page.FindControl(ImageControlName);
+                object ccImage = this.Page.FindControl(ImageControlName);
                 if (ccImage != null)
                 {
                     System.Web.UI.WebControls.Image cccImage = ccImage as System.Web.UI.WebControls.Image;
