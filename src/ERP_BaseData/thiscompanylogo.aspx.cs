@@ -40,9 +40,6 @@ public class BRADELOR_BaseData_ThisCompanyLogo : System.Web.UI.Page, System.Web.
     }
     protected void Button1_Click(object sender, EventArgs e)
     {
-        Button bt = sender as Button;
-        string btID = bt.ID;
-
         string FileControlName = "";
         string ImageControlName = "";
         string FieldName = "";
